@@ -526,6 +526,11 @@ namespace Nexo_Import_Towarow_XLS
                 labelOpisPrac.Content = "Zatrzymywanie...";
                 workerDokLoader.CancelAsync();
             }
+            if (workerGenerator.IsBusy)
+            {
+                labelOpisPrac.Content = "Zatrzymywanie...";
+                workerGenerator.CancelAsync();
+            }
         }
 
         private void labelZaznaczWszystkie_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
