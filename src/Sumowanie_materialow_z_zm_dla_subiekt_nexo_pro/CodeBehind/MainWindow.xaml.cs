@@ -260,6 +260,10 @@ namespace Nexo_Import_Towarow_XLS
             dgv.ItemsSource = dokumentyZM;
             dgv.Refresh();
             ZmienStanUI(true);
+            if (e.Error != null)
+            {
+                System.Windows.MessageBox.Show("Wystąpił błąd podczas wczytywania dokumentów:\n" + e.Error.Message, "Wystąpiły błędy", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+            }
         }
     #endregion
 
