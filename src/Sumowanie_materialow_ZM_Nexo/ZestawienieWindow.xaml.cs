@@ -96,96 +96,108 @@ namespace Nexo_Import_Towarow_XLS
             if (SymbolAsc)
             {
               listWPodstawowejJm = listWPodstawowejJm.OrderBy(x => x.Symbol).ToList();
+              list = list.OrderBy(x => x.Symbol).ToList();
             }
             else
             {
               listWPodstawowejJm = listWPodstawowejJm.OrderByDescending(x => x.Symbol).ToList();
+              list = list.OrderByDescending(x => x.Symbol).ToList();
             }
 
             SymbolAsc = !SymbolAsc;
 
             this.dgv.ItemsSource = null;
-            this.dgv.ItemsSource = listWPodstawowejJm;
+            this.dgv.ItemsSource = checkBoxZbijajDoPodstJm.IsChecked == true ? listWPodstawowejJm : list;
           }
           else if (h1.Content.ToString() == "Nazwa")
           {
             if (NazwaAsc)
             {
               listWPodstawowejJm = listWPodstawowejJm.OrderBy(x => x.Nazwa).ToList();
+              list = list.OrderBy(x => x.Nazwa).ToList();
             }
             else
             {
               listWPodstawowejJm = listWPodstawowejJm.OrderByDescending(x => x.Nazwa).ToList();
+              list = list.OrderByDescending(x => x.Nazwa).ToList();
             }
 
             NazwaAsc = !NazwaAsc;
 
             this.dgv.ItemsSource = null;
-            this.dgv.ItemsSource = listWPodstawowejJm;
+            this.dgv.ItemsSource = checkBoxZbijajDoPodstJm.IsChecked == true ? listWPodstawowejJm : list;
           }
           else if (h1.Content.ToString() == "Ilość zamówiona")
           {
             if (IloscZamAsc)
             {
               listWPodstawowejJm = listWPodstawowejJm.OrderBy(x => x.IloscZamowiona).ToList();
+              list = list.OrderBy(x => x.IloscZamowiona).ToList();
             }
             else
             {
               listWPodstawowejJm = listWPodstawowejJm.OrderByDescending(x => x.IloscZamowiona).ToList();
+              list = list.OrderByDescending(x => x.IloscZamowiona).ToList();
             }
 
             IloscZamAsc = !IloscZamAsc;
 
             this.dgv.ItemsSource = null;
-            this.dgv.ItemsSource = listWPodstawowejJm;
+            this.dgv.ItemsSource = checkBoxZbijajDoPodstJm.IsChecked == true ? listWPodstawowejJm : list;
           }
           else if (h1.Content.ToString() == "J.m.")
           {
             if (IloscZamJmAsc)
             {
               listWPodstawowejJm = listWPodstawowejJm.OrderBy(x => x.IloscZamowionaJm).ToList();
+              list = list.OrderBy(x => x.IloscZamowionaJm).ToList();
             }
             else
             {
               listWPodstawowejJm = listWPodstawowejJm.OrderByDescending(x => x.IloscZamowionaJm).ToList();
+              list = list.OrderByDescending(x => x.IloscZamowionaJm).ToList();
             }
 
             IloscZamJmAsc = !IloscZamJmAsc;
 
             this.dgv.ItemsSource = null;
-            this.dgv.ItemsSource = listWPodstawowejJm;
+            this.dgv.ItemsSource = checkBoxZbijajDoPodstJm.IsChecked == true ? listWPodstawowejJm : list;
           }
           else if (h1.Content.ToString() == "Ilość dostępna")
           {
             if (IloscNaStanieAsc)
             {
               listWPodstawowejJm = listWPodstawowejJm.OrderBy(x => x.IloscNaStanie).ToList();
+              list = list.OrderBy(x => x.IloscNaStanie).ToList();
             }
             else
             {
               listWPodstawowejJm = listWPodstawowejJm.OrderByDescending(x => x.IloscNaStanie).ToList();
+              list = list.OrderByDescending(x => x.IloscNaStanie).ToList();
             }
 
             IloscNaStanieAsc = !IloscNaStanieAsc;
 
             this.dgv.ItemsSource = null;
-            this.dgv.ItemsSource = listWPodstawowejJm;
+            this.dgv.ItemsSource = checkBoxZbijajDoPodstJm.IsChecked == true ? listWPodstawowejJm : list;
           }
           else if (h1.Content.ToString() == "Ilość pozostała")
           {
             if (IloscBrakujacaAsc)
             {
               listWPodstawowejJm = listWPodstawowejJm.OrderBy(x => x.IloscBrakujaca).ToList();
+              list = list.OrderBy(x => x.IloscBrakujaca).ToList();
             }
             else
             {
               listWPodstawowejJm = listWPodstawowejJm.OrderByDescending(x => x.IloscBrakujaca).ToList();
+              list = list.OrderByDescending(x => x.IloscBrakujaca).ToList();
             }
 
             IloscBrakujacaAsc = !IloscBrakujacaAsc;
 
             this.dgv.ItemsSource = null;
-            this.dgv.ItemsSource = listWPodstawowejJm;
+            this.dgv.ItemsSource = checkBoxZbijajDoPodstJm.IsChecked == true ? listWPodstawowejJm : list;
           }
         }
         catch (Exception)
