@@ -85,13 +85,13 @@ namespace Nexo_Import_Towarow_XLS
 
     private void DataGridColumnHeader_MouseDoubleClick(object sender, MouseButtonEventArgs e)
     {
-      DataGridColumnHeader h1 = sender as DataGridColumnHeader;
+      DataGridColumnHeader header = sender as DataGridColumnHeader;
 
-      if (!(h1 is null))
+      if (!(header is null))
       {
         try
         {
-          if (h1.Content.ToString() == "Symbol")
+          if (header.Content.ToString() == "Symbol")
           {
             if (SymbolAsc)
             {
@@ -109,7 +109,7 @@ namespace Nexo_Import_Towarow_XLS
             this.dgv.ItemsSource = null;
             this.dgv.ItemsSource = checkBoxZbijajDoPodstJm.IsChecked == true ? listWPodstawowejJm : list;
           }
-          else if (h1.Content.ToString() == "Nazwa")
+          else if (header.Content.ToString() == "Nazwa")
           {
             if (NazwaAsc)
             {
@@ -127,7 +127,7 @@ namespace Nexo_Import_Towarow_XLS
             this.dgv.ItemsSource = null;
             this.dgv.ItemsSource = checkBoxZbijajDoPodstJm.IsChecked == true ? listWPodstawowejJm : list;
           }
-          else if (h1.Content.ToString() == "Ilość zamówiona")
+          else if (header.Content.ToString() == "Ilość zamówiona")
           {
             if (IloscZamAsc)
             {
@@ -145,7 +145,7 @@ namespace Nexo_Import_Towarow_XLS
             this.dgv.ItemsSource = null;
             this.dgv.ItemsSource = checkBoxZbijajDoPodstJm.IsChecked == true ? listWPodstawowejJm : list;
           }
-          else if (h1.Content.ToString() == "J.m.")
+          else if (header.Content.ToString() == "J.m.")
           {
             if (IloscZamJmAsc)
             {
@@ -163,7 +163,7 @@ namespace Nexo_Import_Towarow_XLS
             this.dgv.ItemsSource = null;
             this.dgv.ItemsSource = checkBoxZbijajDoPodstJm.IsChecked == true ? listWPodstawowejJm : list;
           }
-          else if (h1.Content.ToString() == "Ilość dostępna")
+          else if (header.Content.ToString() == "Ilość dostępna")
           {
             if (IloscNaStanieAsc)
             {
@@ -181,7 +181,7 @@ namespace Nexo_Import_Towarow_XLS
             this.dgv.ItemsSource = null;
             this.dgv.ItemsSource = checkBoxZbijajDoPodstJm.IsChecked == true ? listWPodstawowejJm : list;
           }
-          else if (h1.Content.ToString() == "Ilość pozostała")
+          else if (header.Content.ToString() == "Ilość pozostała")
           {
             if (IloscBrakujacaAsc)
             {
