@@ -1,6 +1,4 @@
-#pragma warning disable CS0105 // Using-Direktive wurde zuvor im Dateibereich angezeigt.
 using Nexo_Import_Towarow_XLS.AiT;
-#pragma warning restore CS0105 // Using-Direktive wurde zuvor im Dateibereich angezeigt.
 using ApiNexoDodatki;
 using InsERT.Moria.API;
 using InsERT.Mox.ObiektyBiznesowe;
