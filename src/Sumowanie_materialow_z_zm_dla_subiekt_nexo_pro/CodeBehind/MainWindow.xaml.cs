@@ -510,7 +510,7 @@ namespace Nexo_Import_Towarow_XLS
         private void NumberValidationTextBox(object sender, System.Windows.Input.TextCompositionEventArgs e)
         {
             Regex regex = new Regex("[^0-9]+");
-            e.Handled = regex.IsMatch((e.Text));
+            e.Handled = regex.IsMatch(e.Text);
         }
         private void webBrowser_NewWindow(object sender, CancelEventArgs e)
         {
